@@ -1,0 +1,115 @@
+/*
+ * Produces the storefront script markup for each widget zone it is invoked in. For the body-start
+ * zone it reads a tracking script by key and fills its placeholders with the current customer's
+ * username, e-mail and a group code cut from the username. For the order-summary zone it loads the
+ * order whose id the zone passes, puts that id into an order-complete script and marks the
+ * session. A head-tag branch returns a configured script unless a session flag is set. Settings
+ * are read by key through the setting service rather than through ZalmeVexSettings.
+ */
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Nop.Core;
+using Nop.Core.Domain.Customers;
+using Nop.Core.Domain.Orders;
+using Nop.Core.Domain.Vendors;
+using Nop.Core.Http.Extensions;
+using Nop.Plugin.Widgets.ZalmeVex.Api;
+using Nop.Services.Common;
+using Nop.Services.Configuration;
+using Nop.Services.Customers;
+using Nop.Services.Orders;
+using Nop.Web.Framework.Components;
+using Nop.Web.Framework.Infrastructure;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+
+namespace Nop.Plugin.Widgets.ZalmeVex.Components
+{
+    [ViewComponent(Name = "WidgetsZalmeVex")]
+    public partial class WidgetsZalmeVexViewComponent : NopViewComponent
+    {
+        public async Task<IViewComponentResult> InvokeAsync(string widgetZone, object additionalData)
+        {
+            string script = "";
+
+            // The value read here is used only by the HeadTag branch; the other branches return
+            // their own script.
+            var yandexMetricaSetting = await _settingService.GetSettingByKeyAsync<string>("spimobsettings.chatbotid");
+            if(yandexMetricaSetting != null)
+            {
+                script = yandexMetricaSetting;
+            }
+
+            if (widgetZone == PublicWidgetZones.BodyStartHtmlTagAfter)
+            {
+                // The group code is the text between the first and second underscore of the
+                // username: "abc_G12_x" gives "G12", while a username without an underscore, or a
+                // null one, gives an empty string.
+                var groupcode = ((await _workContext.GetCurrentCustomerAsync()).Username ?? "").Split('_');
+                var gc = "";
+                if (groupcode.Length > 1)
+                    gc = groupcode[1];
+
+                // The default "" means a missing key yields an empty script instead of null, so
+                // the Replace calls below have a string to work on.
+                var trackingScript = await _settingService.GetSettingByKeyAsync<string>("spimobsettings.trackingscript", "");
+
+                // Placeholders meant to sit inside JavaScript string literals use
+                // JavaScriptStringEncode, and the ENCODED_ ones use URL encoding; Replace changes
+                // every occurrence of each placeholder.
+                trackingScript = trackingScript.Replace("%PHONE_NUMBER%",System.Web.HttpUtility.JavaScriptStringEncode((await _workContext.GetCurrentCustomerAsync()).Username));
+                trackingScript = trackingScript.Replace("%EMAIL%",System.Web.HttpUtility.JavaScriptStringEncode((await _workContext.GetCurrentCustomerAsync()).Email));
+                trackingScript = trackingScript.Replace("%ENCODED_PHONE%",System.Web.HttpUtility.UrlEncode((await _workContext.GetCurrentCustomerAsync()).Username));
+                trackingScript = trackingScript.Replace("%ENCODED_EMAIL%", System.Web.HttpUtility.UrlEncode((await _workContext.GetCurrentCustomerAsync()).Email));
+                trackingScript = trackingScript.Replace("%GROUPCODE%", System.Web.HttpUtility.JavaScriptStringEncode(gc));
+                return View("~/Plugins/Widgets.ZalmeVex/Views/PublicInfo.cshtml", trackingScript);
+            }
+
+            if (widgetZone == PublicWidgetZones.HeadTag)
+            {
+                // The empty view is chosen only when the session holds SentToManager equal to 1; a
+                // missing value or any other number falls through to the script.
+                if(HttpContext.Session.GetInt32("SentToManager") != null && (int)HttpContext.Session.GetInt32("SentToManager") == 1)
+                {
+                    return View("~/Plugins/Widgets.ZalmeVex/Views/Empty.cshtml");
+                }
+                return View("~/Plugins/Widgets.ZalmeVex/Views/PublicInfo.cshtml", script);
+            }
+
+            if (widgetZone == PublicWidgetZones.OrderSummaryContentAfter)
+            {
+                // additionalData is unboxed straight to int, so this zone needs the order id
+                // passed as an int; any other value throws.
+                var order = await _orderService.GetOrderByIdAsync((int)additionalData);
+
+                script = await GetScriptAsync(order);
+
+                // Records in the session that the order-complete script was served.
+                HttpContext.Session.SetInt32("SentToBrand", 1);
+
+                return View("~/Plugins/Widgets.ZalmeVex/Views/OrderComplete.cshtml", script);
+            }
+
+            // Any other zone renders empty content.
+            return Content("");
+        }
+
+        private async Task<string> GetScriptAsync(Order order)
+        {
+            string script = "";
+
+            // When the key is missing the script stays empty, and so does the result.
+            var yandexMetricaSetting = await _settingService.GetSettingByKeyAsync<string>("spimobsettings.orderCompleteTrackingScript");
+            if (yandexMetricaSetting != null)
+            {
+                script = yandexMetricaSetting;
+            }
+
+            // Example: the script "track(%ORDERID%)" for order 57 becomes "track(57)".
+            script = script.Replace("%ORDERID%", order.Id.ToString());
+
+            return script;
+        }
+    }
+}
