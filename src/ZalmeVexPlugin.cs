@@ -25,6 +25,23 @@ namespace Nop.Plugin.Widgets.ZalmeVex
     {
         #region Fields
 
+        private readonly IWebHelper _webHelper;
+        private readonly ISettingService _settingService;
+        private readonly ILocalizationService _localizationService;
+
+        #endregion
+
+        #region Ctor
+
+        public ZalmeVexPlugin(IWebHelper webHelper,
+            ISettingService settingService,
+            ILocalizationService localizationService)
+        {
+            _webHelper = webHelper;
+            _settingService = settingService;
+            _localizationService = localizationService;
+        }
+
         #endregion
 
         #region Methods

@@ -11,12 +11,8 @@ using Microsoft.AspNetCore.Mvc;
 using Nop.Core;
 using Nop.Core.Domain.Customers;
 using Nop.Core.Domain.Orders;
-using Nop.Core.Domain.Vendors;
-using Nop.Core.Http.Extensions;
 using Nop.Plugin.Widgets.ZalmeVex.Api;
-using Nop.Services.Common;
 using Nop.Services.Configuration;
-using Nop.Services.Customers;
 using Nop.Services.Orders;
 using Nop.Web.Framework.Components;
 using Nop.Web.Framework.Infrastructure;
@@ -29,6 +25,19 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Components
     [ViewComponent(Name = "WidgetsZalmeVex")]
     public partial class WidgetsZalmeVexViewComponent : NopViewComponent
     {
+        private readonly IOrderService _orderService;
+        private readonly ISettingService _settingService;
+        private readonly IWorkContext _workContext;
+
+        public WidgetsZalmeVexViewComponent(IOrderService orderService,
+            ISettingService settingService,
+            IWorkContext workContext)
+        {
+            _orderService = orderService;
+            _settingService = settingService;
+            _workContext = workContext;
+        }
+
         public async Task<IViewComponentResult> InvokeAsync(string widgetZone, object additionalData)
         {
             string script = "";

@@ -7,6 +7,7 @@
  * permission before touching settings.
  */
 using Microsoft.AspNetCore.Mvc;
+using Nop.Core;
 using Nop.Web.Framework;
 using Nop.Web.Framework.Controllers;
 using Nop.Web.Framework.Mvc.Filters;
@@ -25,6 +26,24 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Controllers
     [AutoValidateAntiforgeryToken]
     public partial class WidgetsZalmeVexController : BasePluginController
     {
+        private readonly ILocalizationService _localizationService;
+        private readonly INotificationService _notificationService;
+        private readonly IPermissionService _permissionService;
+        private readonly ISettingService _settingService;
+        private readonly IStoreContext _storeContext;
+
+        public WidgetsZalmeVexController(ILocalizationService localizationService,
+            INotificationService notificationService,
+            IPermissionService permissionService,
+            ISettingService settingService,
+            IStoreContext storeContext)
+        {
+            _localizationService = localizationService;
+            _notificationService = notificationService;
+            _permissionService = permissionService;
+            _settingService = settingService;
+            _storeContext = storeContext;
+        }
 
         public async Task<IActionResult> Configure()
         {
