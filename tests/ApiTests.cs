@@ -13,5 +13,27 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Tests
             Assert.Equal(1577836810, Helpers.ConvertToUnixTimestamp(utc));
             Assert.Equal(1577836810, Helpers.ConvertToUnixTimestamp(utc.ToLocalTime()));
         }
+
+        [Fact]
+        public async Task SendRequest_RequestsTheParameterStringOfTheTransactionItems()
+        {
+            var handler = new CapturingHandler();
+            var transaction = new Transaction { Items = new List<TransactionItem> { new(), new() } };
+
+            await new GoogleRequest().SendRequest(transaction, new HttpClient(handler) { BaseAddress = new Uri("http://localhost/") });
+
+            Assert.Equal("/it&it&", handler.Request.RequestUri.PathAndQuery);
+        }
+
+        private class CapturingHandler : HttpMessageHandler
+        {
+            public HttpRequestMessage Request { get; private set; }
+
+            protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
+            {
+                Request = request;
+                return Task.FromResult(new HttpResponseMessage());
+            }
+        }
     }
 }

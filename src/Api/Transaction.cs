@@ -1,5 +1,6 @@
 /*
- * Groups transaction items and supplies the URL that GoogleRequest requests.
+ * Groups transaction items and supplies the URL that GoogleRequest requests: each item's parameter
+ * string in order, joined.
  */
 using System.Collections.Generic;
 
@@ -9,7 +10,7 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Api
     {
         public string CreateParameterString()
         {
-            return null;
+            return string.Join("", Items.ConvertAll(item => item.CreateParameterString()));
         }
 
         public List<TransactionItem> Items { get; set; }
