@@ -1,5 +1,5 @@
 /*
- * Adds the plugin as a storefront widget in two public zones, both drawn by the same view
+ * Adds the plugin as a storefront widget in three public zones, all drawn by the same view
  * component, and points the admin to its configuration page. On install it seeds two key-value
  * settings with empty strings when they are absent, then saves ZalmeVexSettings with an empty
  * chatbot id and the tracking script just read. On uninstall it deletes the ZalmeVexSettings
@@ -52,9 +52,10 @@ namespace Nop.Plugin.Widgets.ZalmeVex
         /// <returns>Widget zones</returns>
         public Task<IList<string>> GetWidgetZonesAsync()
         {
-            // The view component branches on which of these two zones it is invoked for.
+            // The view component branches on which of these three zones it is invoked for.
             return Task.FromResult<IList<string>>(new List<string>
             {
+                PublicWidgetZones.HeadTag,
                 PublicWidgetZones.BodyStartHtmlTagAfter,
                 PublicWidgetZones.OrderSummaryContentAfter
             });
@@ -77,8 +78,11 @@ namespace Nop.Plugin.Widgets.ZalmeVex
         /// <returns>View component name</returns>
         public string GetWidgetViewComponentName(string widgetZone)
         {
-            // Both zones return the name set in the component's ViewComponent attribute; any other
+            // These zones return the name set in the component's ViewComponent attribute; any other
             // zone gets null.
+            if(widgetZone == PublicWidgetZones.HeadTag)
+                return "WidgetsZalmeVex";
+
             if(widgetZone == PublicWidgetZones.BodyStartHtmlTagAfter)
                 return "WidgetsZalmeVex";
 

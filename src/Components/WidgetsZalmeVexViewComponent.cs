@@ -44,7 +44,7 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Components
 
             // The value read here is used only by the HeadTag branch; the other branches return
             // their own script.
-            var yandexMetricaSetting = await _settingService.GetSettingByKeyAsync<string>("spimobsettings.chatbotid");
+            var yandexMetricaSetting = await _settingService.GetSettingByKeyAsync<string>("zalmevexsettings.chatbotid");
             if(yandexMetricaSetting != null)
             {
                 script = yandexMetricaSetting;
@@ -62,7 +62,7 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Components
 
                 // The default "" means a missing key yields an empty script instead of null, so
                 // the Replace calls below have a string to work on.
-                var trackingScript = await _settingService.GetSettingByKeyAsync<string>("spimobsettings.trackingscript", "");
+                var trackingScript = await _settingService.GetSettingByKeyAsync<string>("zalmevexsettings.trackingscript", "");
 
                 // Placeholders meant to sit inside JavaScript string literals use
                 // JavaScriptStringEncode, and the ENCODED_ ones use URL encoding; Replace changes
