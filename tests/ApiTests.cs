@@ -8,6 +8,9 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Tests
         [Fact]
         public void ConvertToUnixTimestamp_TurnsLocalTimeToUtcAndTruncatesPartSeconds()
         {
+            // A local zone three hours east of UTC, so a Local time left unconverted would be off.
+            Environment.SetEnvironmentVariable("TZ", "Etc/GMT-3");
+            TimeZoneInfo.ClearCachedData();
             var utc = new DateTime(2020, 1, 1, 0, 0, 10, 900, DateTimeKind.Utc);
 
             Assert.Equal(1577836810, Helpers.ConvertToUnixTimestamp(utc));
