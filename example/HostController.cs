@@ -1,4 +1,4 @@
-// The host's own pages: storefront, sign in and out, checkout, store scope, install, uninstall and a setting by key.
+// The host's own pages: storefront, cart, sign in and out, checkout, store scope, install, uninstall and a setting by key.
 using Microsoft.AspNetCore.Mvc;
 using Nop.Core.Domain.Orders;
 using Nop.Plugin.Widgets.ZalmeVex;
@@ -8,6 +8,9 @@ using Nop.Services.Orders;
 public class HostController(ZalmeVexPlugin plugin, IOrderService orderService, ISettingService settingService) : Controller
 {
     public IActionResult Index() => View("/Shop.cshtml");
+
+    // The cart page draws the order-summary zone with the cart, not an order id.
+    public IActionResult Cart() => View("/Shop.cshtml", new { Items = new[] { "item" } });
 
     [HttpPost]
     public async Task<IActionResult> Checkout()

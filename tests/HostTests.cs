@@ -62,14 +62,17 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Tests
         }
 
         [Fact]
-        public async Task Checkout_RendersOrderCompleteScriptWithTheNewOrderId()
+        public async Task Checkout_RendersOrderCompleteScriptWithTheNewOrderId_AndCartPageRendersNone()
         {
             await PostAsync("/Setting", ("key", "spimobsettings.orderCompleteTrackingScript"), ("value", "done(%ORDERID%)"));
             await PostAsync("/Checkout");
 
             var page = await (await PostAsync("/Checkout")).Content.ReadAsStringAsync();
+            var cart = await _client.GetStringAsync("/Cart");
 
             Assert.Equal("done(2)", Zone(page, PublicWidgetZones.OrderSummaryContentAfter));
+            Assert.Contains(PublicWidgetZones.OrderSummaryContentAfter, cart);
+            Assert.Equal("", Zone(cart, PublicWidgetZones.OrderSummaryContentAfter));
             Assert.DoesNotContain(PublicWidgetZones.OrderSummaryContentAfter, await _client.GetStringAsync("/"));
         }
 

@@ -86,11 +86,11 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Components
                 return View("~/Plugins/Widgets.ZalmeVex/Views/PublicInfo.cshtml", script);
             }
 
-            if (widgetZone == PublicWidgetZones.OrderSummaryContentAfter)
+            // The order-complete script is served only when the zone passes an order id as an int;
+            // other data, such as the cart page's cart model, falls through to empty content.
+            if (widgetZone == PublicWidgetZones.OrderSummaryContentAfter && additionalData is int orderId)
             {
-                // additionalData is unboxed straight to int, so this zone needs the order id
-                // passed as an int; any other value throws.
-                var order = await _orderService.GetOrderByIdAsync((int)additionalData);
+                var order = await _orderService.GetOrderByIdAsync(orderId);
 
                 script = await GetScriptAsync(order);
 
@@ -100,7 +100,7 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Components
                 return View("~/Plugins/Widgets.ZalmeVex/Views/OrderComplete.cshtml", script);
             }
 
-            // Any other zone renders empty content.
+            // Any other zone, or the order-summary zone without an order id, renders empty content.
             return Content("");
         }
 
