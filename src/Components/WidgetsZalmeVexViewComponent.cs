@@ -44,10 +44,10 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Components
 
             // The value read here is used only by the HeadTag branch; the other branches return
             // their own script.
-            var yandexMetricaSetting = await _settingService.GetSettingByKeyAsync<string>("zalmevexsettings.chatbotid");
-            if(yandexMetricaSetting != null)
+            var chatBotIdSetting = await _settingService.GetSettingByKeyAsync<string>("zalmevexsettings.chatbotid");
+            if(chatBotIdSetting != null)
             {
-                script = yandexMetricaSetting;
+                script = chatBotIdSetting;
             }
 
             if (widgetZone == PublicWidgetZones.BodyStartHtmlTagAfter)
@@ -55,10 +55,10 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Components
                 // The group code is the text between the first and second underscore of the
                 // username: "abc_G12_x" gives "G12", while a username without an underscore, or a
                 // null one, gives an empty string.
-                var groupcode = ((await _workContext.GetCurrentCustomerAsync()).Username ?? "").Split('_');
-                var gc = "";
-                if (groupcode.Length > 1)
-                    gc = groupcode[1];
+                var usernameParts = ((await _workContext.GetCurrentCustomerAsync()).Username ?? "").Split('_');
+                var groupCode = "";
+                if (usernameParts.Length > 1)
+                    groupCode = usernameParts[1];
 
                 // The default "" means a missing key yields an empty script instead of null, so
                 // the Replace calls below have a string to work on.
@@ -71,7 +71,7 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Components
                 trackingScript = trackingScript.Replace("%EMAIL%",System.Web.HttpUtility.JavaScriptStringEncode((await _workContext.GetCurrentCustomerAsync()).Email));
                 trackingScript = trackingScript.Replace("%ENCODED_PHONE%",System.Web.HttpUtility.UrlEncode((await _workContext.GetCurrentCustomerAsync()).Username));
                 trackingScript = trackingScript.Replace("%ENCODED_EMAIL%", System.Web.HttpUtility.UrlEncode((await _workContext.GetCurrentCustomerAsync()).Email));
-                trackingScript = trackingScript.Replace("%GROUPCODE%", System.Web.HttpUtility.JavaScriptStringEncode(gc));
+                trackingScript = trackingScript.Replace("%GROUPCODE%", System.Web.HttpUtility.JavaScriptStringEncode(groupCode));
                 return View("~/Plugins/Widgets.ZalmeVex/Views/PublicInfo.cshtml", trackingScript);
             }
 
@@ -109,10 +109,10 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Components
             string script = "";
 
             // When the key is missing the script stays empty, and so does the result.
-            var yandexMetricaSetting = await _settingService.GetSettingByKeyAsync<string>("spimobsettings.orderCompleteTrackingScript");
-            if (yandexMetricaSetting != null)
+            var orderCompleteSetting = await _settingService.GetSettingByKeyAsync<string>("spimobsettings.orderCompleteTrackingScript");
+            if (orderCompleteSetting != null)
             {
-                script = yandexMetricaSetting;
+                script = orderCompleteSetting;
             }
 
             // Example: the script "track(%ORDERID%)" for order 57 becomes "track(57)".
