@@ -79,7 +79,7 @@ namespace Nop.Plugin.Widgets.ZalmeVex.Components
             {
                 // The empty view is chosen only when the session holds SentToManager equal to 1; a
                 // missing value or any other number falls through to the script.
-                if(HttpContext.Session.GetInt32("SentToManager") != null && (int)HttpContext.Session.GetInt32("SentToManager") == 1)
+                if(HttpContext.Session.GetInt32("SentToManager") == 1)
                 {
                     return View("~/Plugins/Widgets.ZalmeVex/Views/Empty.cshtml");
                 }
